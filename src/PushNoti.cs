@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class PushNoti : MonoBehaviour
+{
+	#region Private fields
+
+	private string[]message_str;
+	private int randomvl;
+	#endregion
+	void Awake(){
+		// randomvl indexes message_str, so it must stay in 0..4; Random.Range with ints excludes
+		// the upper bound.
+		randomvl = Random.Range (0, 5);
+		message_str = new string[5];
+		message_str [0] = "Complete today challenge and earn reward";
+		message_str [1] = "Your hero need you";
+		message_str [2] = "The gangstars are smashing city, Deadslash";
+		message_str [3] = "Common Deadslash, you know we need you!!";
+		message_str [4] = "Your missions still haven't completed yet!!";
+	}
+
+	#region Private methods
+	void Push5m(){
+		AndroidJavaObject notifier = new AndroidJavaObject("com.zeljkosassets.notifications.Notifier");
+		// The last argument is a delay in seconds, so 10*60 is ten minutes; a new message is
+		// picked for the next notification.
+		notifier.CallStatic("sendNotification", "Dead Slash", string.Empty, message_str[randomvl], 10*60); 
+		randomvl = Random.Range (0, 5);
+	}
+	#endregion
+
+	#region Protected methods
+
+	protected virtual void OnApplicationPause(bool paused)
+	{
+		// On pause a ten-minute reminder is sent; on resume a second one is sent with a one-day
+		// delay of 24*60*60 = 86400 seconds.
+		if (paused) {Push5m();}
+		else{
+			AndroidJavaObject notifier = new AndroidJavaObject("com.zeljkosassets.notifications.Notifier");
+			notifier.CallStatic("sendNotification", "Spider Ninja", string.Empty, message_str[randomvl], 24*60*60);
+		}
+	}
+	#endregion
+}
