@@ -352,11 +352,10 @@ public class GameController : MonoBehaviour
         int checkboost = 0;
 
         hardLV = false;
+        // The first stage lasts 60 seconds and each next one 10 seconds longer.
+        float startime = 60f;
         while (true)
         {
-            // Each pass of the loop resets this to 60, so the increase at the end of the loop
-            // never carries into the next stage.
-            float startime = 60f;
             float timeStage = startime;
             foreach (GameObject obj in bg)
             {

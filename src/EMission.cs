@@ -1,0 +1,8 @@
+public enum EMission {
+	KILL_GANGSTER,
+	KILL_MOTOR,
+	USING_COMBO,
+	CHALLENGES,
+	SCORE,
+	RUN
+}

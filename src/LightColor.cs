@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// GameController holds one and never uses it.
+/// </summary>
+public class LightColor : MonoBehaviour {
+}

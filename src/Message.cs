@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Message : MonoBehaviour {
+	public Text text;
+
+	public void AddMessage(string message)
+	{
+		text.text = message;
+	}
+}
