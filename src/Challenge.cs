@@ -52,7 +52,7 @@ public class Challenge : MonoBehaviour {
 		// A challenge lasts 12*60*60 = 43200 seconds from its start time.
 		if (tc > ts + 12 * 60 * 60) {// new challenges
 			NewChallenges ();} 
-		else if (ts > 50 * 24 * 60 * 60 && tc < 12 * 60 * 60) {// time cheating
+		else if (ts > 50 * 24 * 60 * 60 && tc < ts) {// time cheating
 			NewChallenges();}
 		else if (!CheckComplete() || Application.loadedLevel==1) {
 			transform.GetChild(1).gameObject.SetActive(true);
@@ -102,7 +102,7 @@ public class Challenge : MonoBehaviour {
 		tc = ExtensionMethods.TimeCurrent ();
 				if (tc > ts + 12 * 60 * 60) {// new challenges
 			NewChallenges ();
-						} else if (ts > 50 * 24 * 60 * 60 && tc < 12 * 60 * 60) {// time cheating
+						} else if (ts > 50 * 24 * 60 * 60 && tc < ts) {// time cheating
 			NewChallenges();
 				}
 	}

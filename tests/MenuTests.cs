@@ -83,6 +83,14 @@ public class MenuTests
 		panel.GetComponent<Challenge>().CheckNewChallenges();
 		Assert.Equal(0, Data.GetValue("progress"));
 		Assert.Equal(ExtensionMethods.TimeStarmission(), Data.GetValue("starchallenges"));
+
+		// A word started late in December and opened in the new year starts afresh too.
+		Data.SetValue("progress", 3);
+		Data.SetValue("starchallenges", 366 * 86400 + 43200);
+		panel.SetActive(true);
+		Play.Seconds(0.1f);
+		Assert.Equal(0, Data.GetValue("progress"));
+		Assert.Matches("^End in <color=#ffaa00ff>[01][0-9]:", panel.GetComponent<Challenge>().timeLeft.text);
 	}
 
 	[Fact]
