@@ -25,6 +25,7 @@ public class PushNoti : MonoBehaviour
 		// The last argument is a delay in seconds, so 10*60 is ten minutes; a new message is
 		// picked for the next notification.
 		notifier.CallStatic("sendNotification", "Dead Slash", string.Empty, message_str[randomvl], 10*60); 
+		notifier.Dispose();
 		randomvl = Random.Range (0, 5);
 	}
 	#endregion
@@ -38,7 +39,8 @@ public class PushNoti : MonoBehaviour
 		if (paused) {Push5m();}
 		else{
 			AndroidJavaObject notifier = new AndroidJavaObject("com.zeljkosassets.notifications.Notifier");
-			notifier.CallStatic("sendNotification", "Spider Ninja", string.Empty, message_str[randomvl], 24*60*60);
+			notifier.CallStatic("sendNotification", "Dead Slash", string.Empty, message_str[randomvl], 24*60*60);
+			notifier.Dispose();
 		}
 	}
 	#endregion

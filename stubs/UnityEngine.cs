@@ -334,5 +334,9 @@ namespace UnityEngine
 		{
 			Host.played.Add(className + "." + methodName + "(" + string.Join(", ", args) + ")");
 		}
+
+		public void Dispose()
+		{
+		}
 	}
 }

@@ -122,5 +122,6 @@ public class MenuTests
 		Assert.Contains(".sendNotification(", Host.played[0]);
 		Assert.EndsWith(", 600)", Host.played[0]);
 		Assert.EndsWith(", 86400)", Host.played[1]);
+		Assert.Equal(Host.played[0].Split(", ")[0], Host.played[1].Split(", ")[0]);
 	}
 }
