@@ -321,7 +321,7 @@ public class GameController : MonoBehaviour
         {
             if (_obj.activeSelf)
             {
-                _obj.SetActive(true);
+                _obj.SetActive(false);
 
             }
         }
@@ -330,7 +330,7 @@ public class GameController : MonoBehaviour
         {
             if (_eff.activeSelf)
             {
-                _eff.SetActive(true);
+                _eff.SetActive(false);
             }
         }
 
