@@ -274,7 +274,7 @@ public class GameController : MonoBehaviour
         return (1f + Player.hero.GetBonusScore()) * (1f + (level - 1) * 0.1f) * multiscore;
     }
 
-    float speed1;
+    float speedBeforeDeath;
     int revive = 0;
 
     #region Die
@@ -285,7 +285,7 @@ public class GameController : MonoBehaviour
         // already 0 does not overwrite it.
         if (speed != 0)
         {
-            speed1 = speed;
+            speedBeforeDeath = speed;
         }
 
         StartCoroutine(DieAM());
@@ -334,7 +334,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        speed = speed1;
+        speed = speedBeforeDeath;
     }
 
     #endregion
@@ -450,22 +450,22 @@ public class GameController : MonoBehaviour
     /// </summary>
     GameObject GetPoolObject(GameObject _obj)
     {
-        foreach (GameObject _0bj in poolObjects)
+        foreach (GameObject pooled in poolObjects)
         {
-            if (!_0bj.activeSelf && _0bj.name == _obj.name)
+            if (!pooled.activeSelf && pooled.name == _obj.name)
             {
-                return _0bj;
+                return pooled;
             }
         }
 
-        return CreateNewEnemy(_obj);
+        return CreateNewObject(_obj);
     }
 
     void CreateObject(GameObject _obj, Vector3 _pos)
     {
-        GameObject _enemy = GetPoolObject(_obj);
-        _enemy.transform.position = _pos;
-        _enemy.SetActive(true);
+        GameObject pooled = GetPoolObject(_obj);
+        pooled.transform.position = _pos;
+        pooled.SetActive(true);
     }
 
     public void RemovePoolObject(GameObject obj)
@@ -473,16 +473,16 @@ public class GameController : MonoBehaviour
         poolObjects.Remove(obj);
     }
 
-    GameObject CreateNewEnemy(GameObject obj)
+    GameObject CreateNewObject(GameObject obj)
     {
-        GameObject _enemy = Instantiate(obj) as GameObject;
-        _enemy.name = obj.name;
+        GameObject _obj = Instantiate(obj) as GameObject;
+        _obj.name = obj.name;
         // The prefab at enemy[7] is left active when created; all other new pool objects start
         // hidden until activated.
-        if (obj != enemy[7]) { _enemy.SetActive(false); }
-        poolObjects.Add(_enemy);
-        _enemy.transform.SetParent(transform, false);
-        return _enemy;
+        if (obj != enemy[7]) { _obj.SetActive(false); }
+        poolObjects.Add(_obj);
+        _obj.transform.SetParent(transform, false);
+        return _obj;
     }
 
     /// <summary>
@@ -490,7 +490,7 @@ public class GameController : MonoBehaviour
     /// against range. After that, any closer enemy replaces it, so the result always lies within
     /// range.
     /// </summary>
-    public GameObject GetObjectPool(Vector3 origin, float range)
+    public GameObject GetNearestEnemy(Vector3 origin, float range)
     {
         GameObject near = null;
         foreach (GameObject _obj in poolObjects)
@@ -526,11 +526,11 @@ public class GameController : MonoBehaviour
     /// </summary>
     GameObject GetPoolEff(GameObject _eff)
     {
-        foreach (GameObject _0bj in poolEffs)
+        foreach (GameObject pooled in poolEffs)
         {
-            if (!_0bj.activeSelf && _0bj.name == _eff.name)
+            if (!pooled.activeSelf && pooled.name == _eff.name)
             {
-                return _0bj;
+                return pooled;
             }
         }
 

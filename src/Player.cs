@@ -83,7 +83,7 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	public void Attack()
 	{
-		GameObject target = GameController.instance.GetObjectPool (transform.position, reach);
+		GameObject target = GameController.instance.GetNearestEnemy (transform.position, reach);
 		if (target == null) {
 			hits = 0;
 			return;

@@ -18,10 +18,10 @@ public class RunTests
 		hero.Jump();
 		hero.Jump();
 		Assert.True(Play.Until(() => prompt.text == "Tap to attack enemy"));
-		Assert.True(Play.Until(() => Play.Game.GetObjectPool(hero.transform.position, hero.reach)?.name == "Enemy1"));
+		Assert.True(Play.Until(() => Play.Game.GetNearestEnemy(hero.transform.position, hero.reach)?.name == "Enemy1"));
 		hero.Attack();
 		Assert.True(Play.Until(() => prompt.text == "Jump & attack"));
-		Assert.True(Play.Until(() => Play.Game.GetObjectPool(hero.transform.position, hero.reach)?.name == "health"));
+		Assert.True(Play.Until(() => Play.Game.GetNearestEnemy(hero.transform.position, hero.reach)?.name == "health"));
 		hero.Attack();
 		Assert.True(Play.Until(() => prompt.text == "Complete tutorial"));
 		Assert.True(Play.Until(() => prompt.text == "Start game"));
@@ -145,10 +145,10 @@ public class RunTests
 		Vector3 hero = Player.instance.transform.position;
 		Play.Ahead("Enemy1", -1f);
 		Play.Ahead("Enemy2", 5f);
-		Assert.Null(Play.Game.GetObjectPool(hero, 3f));
+		Assert.Null(Play.Game.GetNearestEnemy(hero, 3f));
 		Play.Ahead("Enemy3", 2.5f);
 		GameObject nearest = Play.Ahead("Enemy4", 1f);
-		Assert.Same(nearest, Play.Game.GetObjectPool(hero, 3f));
+		Assert.Same(nearest, Play.Game.GetNearestEnemy(hero, 3f));
 	}
 
 	[Fact]
