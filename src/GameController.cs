@@ -398,7 +398,7 @@ public class GameController : MonoBehaviour
                 // The middle term is always 0 because elapsed time never exceeds startime, so
                 // count works out to level - 1 or level. For example, level 3 gives 2 or 3, before
                 // the boost bonus and the clamp to 1..8.
-                int count = level + ((int)startime - (int)(timeStage)) / (int)startime / 2 + Random.Range(0, 2) - 1;
+                int count = level + ((int)startime - (int)timeStage) / (int)startime / 2 + Random.Range(0, 2) - 1;
 
                 if (Player.instance.isPower || Player.instance.isTank || Player.instance.isCopter || Player.instance.isMotor)
                 { count += 2; }
@@ -475,7 +475,7 @@ public class GameController : MonoBehaviour
 
     GameObject CreateNewObject(GameObject obj)
     {
-        GameObject _obj = Instantiate(obj) as GameObject;
+        GameObject _obj = Instantiate(obj);
         _obj.name = obj.name;
         // The prefab at enemy[7] is left active when created; all other new pool objects start
         // hidden until activated.
@@ -547,7 +547,7 @@ public class GameController : MonoBehaviour
 
     GameObject CreateNewEff(GameObject eff)
     {
-        GameObject _eff = Instantiate(eff) as GameObject;
+        GameObject _eff = Instantiate(eff);
         _eff.name = eff.name;
         _eff.SetActive(false);
         poolEffs.Add(_eff);
@@ -806,7 +806,7 @@ public class GameController : MonoBehaviour
 
         // The score is multiplied by the hit count only when more than one hit is given. For
         // example, a base of 80 with a multiplier of 1.2 and 3 hits gives 288.
-        float multi = (baseScore) * MultiScore();
+        float multi = baseScore * MultiScore();
         if (c > 1)
         {
             multi *= c;
