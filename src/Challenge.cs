@@ -57,7 +57,7 @@ public class Challenge : MonoBehaviour {
 		else if (!CheckComplete() || Application.loadedLevel==1) {
 			transform.GetChild(1).gameObject.SetActive(true);
 			transform.GetChild(2).gameObject.SetActive(false);
-			timeLeft.text = "End in <color=#ffaa00ff>" + ExtensionMethods.Tostring (12 * 60 * 60 -  tc + ts)+"</color>";
+			timeLeft.text = "End in <color=#ffaa00ff>" + ExtensionMethods.TimeToString (12 * 60 * 60 -  tc + ts)+"</color>";
 			txtChallenge.text = "Collect following words before deadline to  win challenge.";
 			characters.gameObject.SetActive(true);
 			characters.text = ChallengesToString ();
@@ -65,7 +65,7 @@ public class Challenge : MonoBehaviour {
 		else{
 			transform.GetChild(1).gameObject.SetActive(false);
 			transform.GetChild(2).gameObject.SetActive(true);
-			transform.GetChild(2).GetChild(0).GetComponent<Text>().text = "New challenge star in <color=#ffaa00ff>" + ExtensionMethods.Tostring (ts + 12 * 60 * 60 -  tc)+"</color>";
+			transform.GetChild(2).GetChild(0).GetComponent<Text>().text = "New challenge star in <color=#ffaa00ff>" + ExtensionMethods.TimeToString (ts + 12 * 60 * 60 -  tc)+"</color>";
 			txtChallenge.text = "Current challenge was closed!!";
 		}				
 	}

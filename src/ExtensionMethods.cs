@@ -22,9 +22,9 @@ public static class ExtensionMethods
     #region System
 
     /// <summary>
-    /// Sounds this instance.
+    /// Reads the stored sound switch.
     /// </summary>
-    /// <returns><c>true</c> if this instance sound; otherwise, <c>false</c>.</returns>
+    /// <returns><c>true</c> if sound is on; otherwise, <c>false</c>.</returns>
     public static bool Sound()
     {
         // A missing key counts as on, so a first run starts with sound enabled; any stored value
@@ -35,9 +35,9 @@ public static class ExtensionMethods
     }
 
     /// <summary>
-    /// Music this instance.
+    /// Reads the stored music switch.
     /// </summary>
-    /// <returns><c>true</c> if this instance music; otherwise, <c>false</c>.</returns>
+    /// <returns><c>true</c> if music is on; otherwise, <c>false</c>.</returns>
     public static bool Music()
     {
         // Same rule as for sound: no stored key means music is on.
@@ -47,9 +47,9 @@ public static class ExtensionMethods
     }
 
     /// <summary>
-    /// Sounds the specified status.
+    /// Stores the sound switch.
     /// </summary>
-    /// <param name="status">If set to <c>true</c> status.</param>
+    /// <param name="status"><c>true</c> turns sound on.</param>
     public static void Sound(bool status)
     {
         if (status) { PlayerPrefs.SetInt("sound", 1); }
@@ -57,9 +57,9 @@ public static class ExtensionMethods
     }
 
     /// <summary>
-    /// Music the specified status.
+    /// Stores the music switch.
     /// </summary>
-    /// <param name="status">If set to <c>true</c> status.</param>
+    /// <param name="status"><c>true</c> turns music on.</param>
     public static void Music(bool status)
     {
         if (status) { PlayerPrefs.SetInt("music", 1); }
@@ -67,41 +67,38 @@ public static class ExtensionMethods
     }
 
     /// <summary>
-    /// Times the starmission.
+    /// The start time of a new challenge.
     /// </summary>
-    /// <returns>The starmission.</returns>
+    /// <returns>The start of the current 12-hour block, in seconds.</returns>
     public static int TimeStarmission()
     {
         // Rounds the time of day down to a 43200-second (12-hour) block. At 15:00 on day 10 this
         // gives 10*86400 + 43200 = 907200. The value resets when the year rolls over, because
         // DayOfYear starts again at 1.
-        int starTime = (System.DateTime.Now.DayOfYear * 86400) + (int)(System.DateTime.Now.TimeOfDay.TotalSeconds / 43200) * 43200;
-        return starTime;
+        return (System.DateTime.Now.DayOfYear * 86400) + (int)(System.DateTime.Now.TimeOfDay.TotalSeconds / 43200) * 43200;
     }
 
     /// <summary>
-    /// Times the current.
+    /// The current time.
     /// </summary>
-    /// <returns>The current.</returns>
+    /// <returns>The current time, in seconds.</returns>
     public static int TimeCurrent()
     {
         // Day of year times 86400 plus seconds since midnight, so later moments in the same year
         // give larger values. Comparing values across a new year gives wrong differences.
-        int currentTime = (System.DateTime.Now.DayOfYear * 86400) + (int)System.DateTime.Now.TimeOfDay.TotalSeconds;
-        return currentTime;
+        return (System.DateTime.Now.DayOfYear * 86400) + (int)System.DateTime.Now.TimeOfDay.TotalSeconds;
     }
 
     /// <summary>
-    /// Tos the string.
+    /// Formats a span of time as a countdown.
     /// </summary>
-    /// <returns>The string.</returns>
-    /// <param name="time">Time.</param>
-    public static string Tostring(int time)
+    /// <returns>The span as HH:MM:SS.</returns>
+    /// <param name="time">The span in seconds.</param>
+    public static string TimeToString(int time)
     {
         // Formats as HH:MM:SS with hours not capped at 24. For example, 3725 becomes "01:02:05"
         // and 90000 becomes "25:00:00".
-        string time_s = ((int)((time) / 3600)).ToString("D2") + ":" + ((int)((time % 3600) / 60)).ToString("D2") + ":" + ((int)(time % 60)).ToString("D2");
-        return time_s;
+        return (time / 3600).ToString("D2") + ":" + (time % 3600 / 60).ToString("D2") + ":" + (time % 60).ToString("D2");
     }
 
     #endregion

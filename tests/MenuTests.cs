@@ -76,7 +76,7 @@ public class MenuTests
 		Assert.False(panel.transform.GetChild(1).gameObject.activeSelf);
 		Assert.True(panel.transform.GetChild(2).gameObject.activeSelf);
 		Assert.StartsWith("New challenge star in <color=#ffaa00ff>1", panel.transform.GetChild(2).GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
-		Assert.Equal("25:00:00", ExtensionMethods.Tostring(90000));
+		Assert.Equal("25:00:00", ExtensionMethods.TimeToString(90000));
 
 		panel.SetActive(false);
 		Data.SetValue("starchallenges", ExtensionMethods.TimeCurrent() - 12 * 3600 - 1);
