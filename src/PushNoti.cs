@@ -5,12 +5,12 @@ public class PushNoti : MonoBehaviour
 	#region Private fields
 
 	private string[]message_str;
-	private int randomvl;
+	private int messageIndex;
 	#endregion
 	void Awake(){
-		// randomvl indexes message_str, so it must stay in 0..4; Random.Range with ints excludes
+		// messageIndex indexes message_str, so it must stay in 0..4; Random.Range with ints excludes
 		// the upper bound.
-		randomvl = Random.Range (0, 5);
+		messageIndex = Random.Range (0, 5);
 		message_str = new string[5];
 		message_str [0] = "Complete today challenge and earn reward";
 		message_str [1] = "Your hero need you";
@@ -20,13 +20,13 @@ public class PushNoti : MonoBehaviour
 	}
 
 	#region Private methods
-	void Push5m(){
+	void Push10m(){
 		AndroidJavaObject notifier = new AndroidJavaObject("com.zeljkosassets.notifications.Notifier");
 		// The last argument is a delay in seconds, so 10*60 is ten minutes; a new message is
 		// picked for the next notification.
-		notifier.CallStatic("sendNotification", "Dead Slash", string.Empty, message_str[randomvl], 10*60); 
+		notifier.CallStatic("sendNotification", "Dead Slash", string.Empty, message_str[messageIndex], 10*60); 
 		notifier.Dispose();
-		randomvl = Random.Range (0, 5);
+		messageIndex = Random.Range (0, 5);
 	}
 	#endregion
 
@@ -36,10 +36,10 @@ public class PushNoti : MonoBehaviour
 	{
 		// On pause a ten-minute reminder is sent; on resume a second one is sent with a one-day
 		// delay of 24*60*60 = 86400 seconds.
-		if (paused) {Push5m();}
+		if (paused) {Push10m();}
 		else{
 			AndroidJavaObject notifier = new AndroidJavaObject("com.zeljkosassets.notifications.Notifier");
-			notifier.CallStatic("sendNotification", "Dead Slash", string.Empty, message_str[randomvl], 24*60*60);
+			notifier.CallStatic("sendNotification", "Dead Slash", string.Empty, message_str[messageIndex], 24*60*60);
 			notifier.Dispose();
 		}
 	}
