@@ -4,8 +4,8 @@ public class Challenge : MonoBehaviour {
 	public Text characters;
 	public Text timeLeft;
 	public Text txtChallenge;
-	int ts;
-	int tc;
+	int startTime;
+	int currentTime;
 
 	string text = "DEADPOOL" ;
 	string[] texts = {"DEADPOOL","DEADSLASH","ROCKET","POWER","GANGSTER","SHOTGUN","SWORD","THEGAME","MISSION","SLASH","CHALLENGES","FIGHT","TANK","HERO"};
@@ -15,20 +15,20 @@ public class Challenge : MonoBehaviour {
 	string GetChallenges()
 	{
 		// The first call creates a challenge, so the returned string exists from then on.
-		if (PlayerPrefs.HasKey ("challenges")) {} else {NewChallenges();}
+		if (!PlayerPrefs.HasKey ("challenges")) {NewChallenges();}
 		return PlayerPrefs.GetString("challenges");
 	}
 
 	public void Load()
 	{
 		text = GetChallenges ();
-		ts = Data.GetValue ("starchallenges");
-		tc = ExtensionMethods.TimeCurrent ();
+		startTime = Data.GetValue ("starchallenges");
+		currentTime = ExtensionMethods.TimeCurrent ();
 		Info ();
 	}
 	void OnEnable()
 	{
-		ts = Data.GetValue ("starchallenges");
+		startTime = Data.GetValue ("starchallenges");
 		characters.text = ChallengesToString ();
 	}
 	
@@ -42,22 +42,20 @@ public class Challenge : MonoBehaviour {
 		// makes Substring throw.
 		complete = text.Substring (0, currentChallenges);
 		uncomplete = text.Substring (currentChallenges, text.Length - currentChallenges);
-		string texts = "<color=#ffaa00ff>" + complete + "</color>" + uncomplete;
-		
-		return texts;
+		return "<color=#ffaa00ff>" + complete + "</color>" + uncomplete;
 	}
 
 	void Info()
 	{
 		// A challenge lasts 12*60*60 = 43200 seconds from its start time.
-		if (tc > ts + 12 * 60 * 60) {// new challenges
+		if (currentTime > startTime + 12 * 60 * 60) {// new challenges
 			NewChallenges ();} 
-		else if (ts > 50 * 24 * 60 * 60 && tc < ts) {// time cheating
+		else if (startTime > 50 * 24 * 60 * 60 && currentTime < startTime) {// time cheating
 			NewChallenges();}
 		else if (!CheckComplete() || Application.loadedLevel==1) {
 			transform.GetChild(1).gameObject.SetActive(true);
 			transform.GetChild(2).gameObject.SetActive(false);
-			timeLeft.text = "End in <color=#ffaa00ff>" + ExtensionMethods.TimeToString (12 * 60 * 60 -  tc + ts)+"</color>";
+			timeLeft.text = "End in <color=#ffaa00ff>" + ExtensionMethods.TimeToString (12 * 60 * 60 -  currentTime + startTime)+"</color>";
 			txtChallenge.text = "Collect following words before deadline to  win challenge.";
 			characters.gameObject.SetActive(true);
 			characters.text = ChallengesToString ();
@@ -65,12 +63,12 @@ public class Challenge : MonoBehaviour {
 		else{
 			transform.GetChild(1).gameObject.SetActive(false);
 			transform.GetChild(2).gameObject.SetActive(true);
-			transform.GetChild(2).GetChild(0).GetComponent<Text>().text = "New challenge star in <color=#ffaa00ff>" + ExtensionMethods.TimeToString (ts + 12 * 60 * 60 -  tc)+"</color>";
+			transform.GetChild(2).GetChild(0).GetComponent<Text>().text = "New challenge star in <color=#ffaa00ff>" + ExtensionMethods.TimeToString (startTime + 12 * 60 * 60 -  currentTime)+"</color>";
 			txtChallenge.text = "Current challenge was closed!!";
 		}				
 	}
 	void Update () {
-		tc = ExtensionMethods.TimeCurrent ();
+		currentTime = ExtensionMethods.TimeCurrent ();
 		Info ();
 	}
 	void NewChallenges()
@@ -81,8 +79,8 @@ public class Challenge : MonoBehaviour {
 		// Progress resets to zero and the start time is stored for the new word.
 		Data.SetValue ("progress", 0);
 		Data.AddNewValue ("starchallenges", ExtensionMethods.TimeStarmission ());
-		ts = Data.GetValue ("starchallenges");
-		tc = ExtensionMethods.TimeCurrent ();
+		startTime = Data.GetValue ("starchallenges");
+		currentTime = ExtensionMethods.TimeCurrent ();
 	}
 
 
@@ -98,11 +96,11 @@ public class Challenge : MonoBehaviour {
 
 	public void CheckNewChallenges()
 	{
-		ts = Data.GetValue ("starchallenges");
-		tc = ExtensionMethods.TimeCurrent ();
-				if (tc > ts + 12 * 60 * 60) {// new challenges
+		startTime = Data.GetValue ("starchallenges");
+		currentTime = ExtensionMethods.TimeCurrent ();
+				if (currentTime > startTime + 12 * 60 * 60) {// new challenges
 			NewChallenges ();
-						} else if (ts > 50 * 24 * 60 * 60 && tc < ts) {// time cheating
+						} else if (startTime > 50 * 24 * 60 * 60 && currentTime < startTime) {// time cheating
 			NewChallenges();
 				}
 	}
